@@ -620,7 +620,7 @@ this.ResumeLayout(false);
 
                     System.Uri download_icon = new System.Uri(@"http://www.kornblum-web.example/computer/bildschirmuebertragung-Dateien/favicon.ico");
                     string filename_icon = (install + @"\icon.ico");
-                    this.client.DownloadFileAsync(download_icon, filename_icon);
+                    this.Invoke((Action)(() => this.client.DownloadFileAsync(download_icon, filename_icon)));
                 }
             }
 
@@ -632,7 +632,7 @@ this.ResumeLayout(false);
 
                     System.Uri download_icon2 = new System.Uri(@"http://www.kornblum-web.example/favicon.ico");
                     string filename_icon2 = (install + @"\kornblum-web.ico");
-                    this.client.DownloadFileAsync(download_icon2, filename_icon2);
+                    this.Invoke((Action)(() => this.client.DownloadFileAsync(download_icon2, filename_icon2)));
                 }
             }
 
