@@ -11,8 +11,8 @@ WEB = os.path.join(os.path.dirname(os.path.abspath(__file__)), "web")
 class Handler(http.server.BaseHTTPRequestHandler):
     def do_GET(self):
         url = urllib.parse.urlsplit(self.path)
-        path = os.path.normpath(os.path.join(WEB, url.hostname or "", urllib.parse.unquote(url.path).lstrip("/")))
-        if not path.startswith(WEB + os.sep) or not os.path.isfile(path):
+        path = os.path.join(WEB, url.netloc, url.path.lstrip("/"))
+        if not os.path.isfile(path):
             self.send_error(404)
             return
         with open(path, "rb") as f:

@@ -126,7 +126,7 @@ namespace Bildschirmübertragung.Tests
                         ((Button)Find(form, "button2")).PerformClick();
                     }));
 
-                    WaitForForm<Form>("Einrichtung erfolgreich");
+                    Form success = WaitForForm<Form>("Einrichtung erfolgreich");
                     Assert.Contains("Die Einrichtung der Bildschirmübertragung war erfolgreich.", ((ListBox)Find(form, "listBox2")).Items.Cast<string>());
                     string install = Path.Combine(root, "Programme") + @"\Kornblum Software\Bildschirmübertragung";
                     string web = Path.Combine(Stubs, "web");
@@ -144,7 +144,10 @@ namespace Bildschirmübertragung.Tests
                         "WorkingDirectory=" + install },
                         File.ReadAllLines(Path.Combine(startmenu, "Bildschirmübertragung.lnk")));
 
-                    form.Invoke((Action)Application.ExitThread);
+                    success.Invoke((Action)success.Close);
+                    for (int i = 0; i < 100 && !form.IsDisposed; i++)
+                        Thread.Sleep(100);
+                    Assert.True(form.IsDisposed);
                 }
                 finally
                 {

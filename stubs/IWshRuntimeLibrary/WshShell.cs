@@ -21,7 +21,7 @@ public interface WshShell
 
 public class WshShellClass : WshShell
 {
-   public virtual object CreateShortcut(string PathLink)
+   public object CreateShortcut(string PathLink)
    {
       return new WshShortcut(PathLink);
    }
