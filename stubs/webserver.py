@@ -3,7 +3,7 @@
 # the maker's download page), which can't be reached from here. The program reaches it as its
 # HTTP proxy (http_proxy): a GET for http://HOST/PATH is answered with the file web/HOST/PATH
 # beside this script, and 404 where there is none. Prints its port, then serves until ended.
-import http.server, os, sys, urllib.parse
+import http.server, os, urllib.parse
 
 WEB = os.path.join(os.path.dirname(os.path.abspath(__file__)), "web")
 
@@ -24,6 +24,6 @@ class Handler(http.server.BaseHTTPRequestHandler):
         self.wfile.write(data)
 
 
-server = http.server.ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1]) if len(sys.argv) > 1 else 0), Handler)
+server = http.server.ThreadingHTTPServer(("127.0.0.1", 0), Handler)
 print(server.server_address[1], flush=True)
 server.serve_forever()
