@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -102,8 +104,7 @@ namespace Bildschirmübertragung.Tests
             form.Invoke((Action)Application.ExitThread);
         }
 
-        [Fact]
-        public void Install_downloads_the_chosen_version_and_creates_the_chosen_shortcuts()
+        static string MakeWindowsFolders()
         {
             string root = Path.Combine(Path.GetTempPath(), "windows-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "Benutzer", "Desktop"));
@@ -112,19 +113,41 @@ namespace Bildschirmübertragung.Tests
             Environment.SetEnvironmentVariable("TEMP", Path.Combine(root, "Temp"));
             Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(root, "Benutzer"));
             Environment.SetEnvironmentVariable("ALLUSERSPROFILE", Path.Combine(root, "Alle Benutzer"));
+            return root;
+        }
+
+        static Form1 StartInstallation(int version, bool desktop)
+        {
+            Form1 form = ShowForm1();
+            form.Invoke((Action)(() =>
+            {
+                form.listBox1.SelectedIndex = version;
+                form.checkBox3.Checked = desktop;
+                ((Button)Find(form, "button2")).PerformClick();
+            }));
+            return form;
+        }
+
+        static void CloseMessageAndWaitForExit(Form message, Form1 form)
+        {
+            message.Invoke((Action)message.Close);
+            for (int i = 0; i < 100 && !form.IsDisposed; i++)
+                Thread.Sleep(100);
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void Install_downloads_the_chosen_version_and_creates_the_chosen_shortcuts()
+        {
+            string root = MakeWindowsFolders();
 
             using (Process server = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(Stubs, "webserver.py") + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
             {
                 try
                 {
-                    Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.StandardOutput.ReadLine() + "/");
-                    Form1 form = ShowForm1();
-                    form.Invoke((Action)(() =>
-                    {
-                        form.listBox1.SelectedIndex = 1;
-                        form.checkBox3.Checked = false;
-                        ((Button)Find(form, "button2")).PerformClick();
-                    }));
+                    // Mono reads http_proxy once a process: each test sets its proxy here.
+                    WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", int.Parse(server.StandardOutput.ReadLine()));
+                    Form1 form = StartInstallation(1, false);
 
                     Form success = WaitForForm<Form>("Einrichtung erfolgreich");
                     Assert.Contains("Die Einrichtung der Bildschirmübertragung war erfolgreich.", ((ListBox)Find(form, "listBox2")).Items.Cast<string>());
@@ -144,16 +167,28 @@ namespace Bildschirmübertragung.Tests
                         "WorkingDirectory=" + install },
                         File.ReadAllLines(Path.Combine(startmenu, "Bildschirmübertragung.lnk")));
 
-                    success.Invoke((Action)success.Close);
-                    for (int i = 0; i < 100 && !form.IsDisposed; i++)
-                        Thread.Sleep(100);
-                    Assert.True(form.IsDisposed);
+                    CloseMessageAndWaitForExit(success, form);
                 }
                 finally
                 {
                     server.Kill();
                 }
             }
+        }
+
+        [Fact]
+        public void Install_without_connection_reports_failure_and_creates_no_shortcuts()
+        {
+            string root = MakeWindowsFolders();
+            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)closed.LocalEndpoint).Port);
+            closed.Stop();
+            Form1 form = StartInstallation(0, true);
+
+            Form failure = WaitForForm<Form>("Einrichtung fehlgeschlagen");
+            Assert.Empty(Directory.GetFiles(root, "*.lnk", SearchOption.AllDirectories));
+            CloseMessageAndWaitForExit(failure, form);
         }
     }
 }

@@ -71,7 +71,7 @@ private int startmenu = default(int);
 private string allusersprofile = default(string);
 private int highscore = default(int);
 private int desktop = default(int);
-private int downloadcounter = default(int);
+private volatile int downloadcounter = default(int);
 private TextBox textBox1;
 private Button button1;
 private GroupBox groupBox1;
@@ -573,6 +573,13 @@ this.ResumeLayout(false);
 
             private void DownloadProgress_Completed(object sender, AsyncCompletedEventArgs e)
             {
+                if (e.Error != null)
+                {
+                    backgroundWaiter1.CancelAsync();
+                    MessageBox.Show("Die Einrichtung der Bildschirmübertragung ist fehlgeschlagen:\r\n" + e.Error.Message, "Einrichtung fehlgeschlagen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    Application.Exit();
+                    return;
+                }
                 downloadcounter = downloadcounter + 1;
             }
 
@@ -580,7 +587,7 @@ this.ResumeLayout(false);
             private void backgroundWaiter1_DoWork(object sender, DoWorkEventArgs e)
             {
 
-                for (; ; )
+                for (; !backgroundWaiter1.CancellationPending; )
                 {
                     if (downloadcounter == downloadcounteraim)
                     {
@@ -598,6 +605,7 @@ this.ResumeLayout(false);
                         {
                             step4();
                             downloadcounteraim = downloadcounteraim + 1;
+                            return;
                         }
 
                     }
@@ -708,8 +716,8 @@ this.ResumeLayout(false);
                     this.Invoke((Action)(() => progressBar1.PerformStep()));
                     this.Invoke((Action)(() => listBox2.Items.Add("Die Einrichtung der Bildschirmübertragung war erfolgreich.")));
                     this.Invoke((Action)(() => this.Refresh()));
-                    MessageBox.Show("Die Einrichtung der Bildschirmübertragung war erfolgreich.", "Einrichtung erfolgreich", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    Application.Exit();
+                    this.Invoke((Action)(() => MessageBox.Show("Die Einrichtung der Bildschirmübertragung war erfolgreich.", "Einrichtung erfolgreich", MessageBoxButtons.OK, MessageBoxIcon.Information)));
+                    this.Invoke((Action)(() => Application.Exit()));
                 }
 
             }
