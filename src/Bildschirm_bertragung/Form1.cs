@@ -116,15 +116,10 @@ this.textBox1 = new System.Windows.Forms.TextBox();
 this.button1 = new System.Windows.Forms.Button();
 this.groupBox1 = new System.Windows.Forms.GroupBox();
 this.backgroundWaiter1 = new System.ComponentModel.BackgroundWorker();
-if ((this.groupBox2 != null))
 this.groupBox2.SuspendLayout();
-if ((this.groupBox3 != null))
 this.groupBox3.SuspendLayout();
-if ((this.groupBox4 != null))
 this.groupBox4.SuspendLayout();
-if ((this.groupBox5 != null))
 this.groupBox5.SuspendLayout();
-if ((this.groupBox1 != null))
 this.groupBox1.SuspendLayout();
 this.SuspendLayout();
 // 
@@ -150,11 +145,8 @@ this.checkBox1.CheckedChanged += new System.EventHandler(this.startmenu_changed)
 // 
 // groupBox2
 // 
-if ((this.groupBox2 != null))
 this.groupBox2.Controls.Add(this.checkBox3);
-if ((this.groupBox2 != null))
 this.groupBox2.Controls.Add(this.checkBox2);
-if ((this.groupBox2 != null))
 this.groupBox2.Controls.Add(this.checkBox1);
 this.groupBox2.Location = new System.Drawing.Point(11, 67);
 this.groupBox2.Name = "groupBox2";
@@ -189,9 +181,7 @@ this.checkBox2.UseVisualStyleBackColor = true;
 // 
 // groupBox3
 // 
-if ((this.groupBox3 != null))
 this.groupBox3.Controls.Add(this.button3);
-if ((this.groupBox3 != null))
 this.groupBox3.Controls.Add(this.listBox1);
 this.groupBox3.Location = new System.Drawing.Point(11, 117);
 this.groupBox3.Name = "groupBox3";
@@ -235,7 +225,6 @@ this.listBox2.TabIndex = 1;
 // 
 // groupBox4
 // 
-if ((this.groupBox4 != null))
 this.groupBox4.Controls.Add(this.button2);
 this.groupBox4.Location = new System.Drawing.Point(187, 117);
 this.groupBox4.Name = "groupBox4";
@@ -256,9 +245,7 @@ this.button2.Click += new System.EventHandler(this.start_Installation);
 // 
 // groupBox5
 // 
-if ((this.groupBox5 != null))
 this.groupBox5.Controls.Add(this.listBox2);
-if ((this.groupBox5 != null))
 this.groupBox5.Controls.Add(this.progressBar1);
 this.groupBox5.Location = new System.Drawing.Point(12, 12);
 this.groupBox5.Name = "groupBox5";
@@ -298,9 +285,7 @@ this.button1.Click += new System.EventHandler(this.folderBrowserDialog1_Show);
 // 
 // groupBox1
 // 
-if ((this.groupBox1 != null))
 this.groupBox1.Controls.Add(this.button1);
-if ((this.groupBox1 != null))
 this.groupBox1.Controls.Add(this.textBox1);
 this.groupBox1.Location = new System.Drawing.Point(11, 10);
 this.groupBox1.Name = "groupBox1";
@@ -321,13 +306,9 @@ this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 this.BackColor = System.Drawing.Color.White;
 this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
 this.ClientSize = new System.Drawing.Size(584, 264);
-if ((this.groupBox4 != null))
 this.Controls.Add(this.groupBox4);
-if ((this.groupBox3 != null))
 this.Controls.Add(this.groupBox3);
-if ((this.groupBox2 != null))
 this.Controls.Add(this.groupBox2);
-if ((this.groupBox1 != null))
 this.Controls.Add(this.groupBox1);
 this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 this.MaximizeBox = false;
@@ -335,19 +316,12 @@ this.MinimizeBox = false;
 this.Name = "Form1";
 this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 this.Text = "Bildschirmübertragung einrichten";
-if ((this.groupBox2 != null))
 this.groupBox2.ResumeLayout(false);
-if ((this.groupBox2 != null))
 this.groupBox2.PerformLayout();
-if ((this.groupBox3 != null))
 this.groupBox3.ResumeLayout(false);
-if ((this.groupBox4 != null))
 this.groupBox4.ResumeLayout(false);
-if ((this.groupBox5 != null))
 this.groupBox5.ResumeLayout(false);
-if ((this.groupBox1 != null))
 this.groupBox1.ResumeLayout(false);
-if ((this.groupBox1 != null))
 this.groupBox1.PerformLayout();
 this.ResumeLayout(false);
 }
