@@ -66,12 +66,12 @@ public System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
 private GroupBox groupBox5;
 private ListBox listBox2;
 private ProgressBar progressBar1;
-private int p1value = default(int);
-private int startmenu = default(int);
-private string allusersprofile = default(string);
-private int highscore = default(int);
-private int desktop = default(int);
-private volatile int downloadcounter = default(int);
+private int p1value;
+private int startmenu;
+private string allusersprofile;
+private int highscore;
+private int desktop;
+private volatile int downloadcounter;
 private TextBox textBox1;
 private Button button1;
 private GroupBox groupBox1;
@@ -493,7 +493,7 @@ this.ResumeLayout(false);
             {
                 if (downloadcounter == 0)
                 {
-                    var percent = (int)e.ProgressPercentage;
+                    var percent = e.ProgressPercentage;
 
                     this.Invoke(
                       (System.Action)(() =>
@@ -509,7 +509,7 @@ this.ResumeLayout(false);
                 }
                 if (downloadcounter == 1)
                 {
-                    var percent = (int)((double)e.ProgressPercentage / 2);
+                    var percent = e.ProgressPercentage / 2;
 
 
                     this.Invoke(
@@ -526,7 +526,7 @@ this.ResumeLayout(false);
                 }
                 if (downloadcounter == 2)
                 {
-                    var percent = (int)((double)e.ProgressPercentage / 2);
+                    var percent = e.ProgressPercentage / 2;
                     percent = percent + 50;
 
 
