@@ -69,7 +69,7 @@ private ProgressBar progressBar1;
 private int p1value;
 private int startmenu;
 private string allusersprofile;
-private int highscore;
+private int website;
 private int desktop;
 private volatile int downloadcounter;
 private TextBox textBox1;
@@ -416,15 +416,15 @@ this.ResumeLayout(false);
                 {
                     desktop = 0;
                 }
-                //highscore = 1 wenn Website-Verknüpfung erstellt werden soll
-                highscore = 1;
+                //website = 1 wenn Website-Verknüpfung erstellt werden soll
+                website = 1;
                 if (checkBox2.Checked == true)
                 {
-                    highscore = 1;
+                    website = 1;
                 }
                 if (checkBox2.Checked == false)
                 {
-                    highscore = 0;
+                    website = 0;
                 }
 
                 //Setze Umgebungsvariable BUE auf den Speicherpfad
@@ -440,12 +440,12 @@ this.ResumeLayout(false);
                 this.groupBox5.ResumeLayout(false);
                 this.groupBox5.PerformLayout();
                 this.Refresh(); //update window to remove placeholder groupboxes from window
-                Installation(selectedlayout, startmenu, desktop, highscore);
+                Installation(selectedlayout, startmenu, desktop, website);
 
             }
 
             //Startet Backgroundwaiter und Download
-            public void Installation(string selectedlayout, int startmenu, int desktop, int highscore)
+            public void Installation(string selectedlayout, int startmenu, int desktop, int website)
             {
 
                 listBox2.Items.Add("Erstelle Verzeichnisse...");
@@ -629,7 +629,7 @@ this.ResumeLayout(false);
                     //Create shortcuts
                     string desktopVklink = "";
                     string startmenuVklink = "";
-                    string highscorelink = "";
+                    string websitelink = "";
                     WshShell shell = new WshShellClass();
                     System.OperatingSystem osInfo = System.Environment.OSVersion;
                     if (osInfo.Version.Major >= 6)
@@ -640,7 +640,7 @@ this.ResumeLayout(false);
                             System.IO.Directory.CreateDirectory(allusersprofile + @"\Microsoft\Windows\Start Menu\Programs\Bildschirmübertragung"); //Creates directory in startmenu
                         }
                         startmenuVklink = (allusersprofile + @"\Microsoft\Windows\Start Menu\Programs\Bildschirmübertragung\Bildschirmübertragung.lnk"); //Shortcut in startmenu to directory
-                        highscorelink = (allusersprofile + @"\Microsoft\Windows\Start Menu\Programs\Bildschirmübertragung\kornblum-web.example.lnk");
+                        websitelink = (allusersprofile + @"\Microsoft\Windows\Start Menu\Programs\Bildschirmübertragung\kornblum-web.example.lnk");
                     }
                     else if (osInfo.Version.Major <= 5)
                     {
@@ -650,7 +650,7 @@ this.ResumeLayout(false);
                             System.IO.Directory.CreateDirectory(allusersprofile + @"\Startmenü\Programme\Bildschirmübertragung"); //Creates directory in startmenu
                         }
                         startmenuVklink = (allusersprofile + @"\Startmenü\Programme\Bildschirmübertragung\Bildschirmübertragung.lnk"); //Shortcut in startmenu to directory
-                        highscorelink = (allusersprofile + @"\Startmenü\Programme\Bildschirmübertragung\kornblum-web.example.lnk");
+                        websitelink = (allusersprofile + @"\Startmenü\Programme\Bildschirmübertragung\kornblum-web.example.lnk");
                     }
 
 
@@ -667,9 +667,9 @@ this.ResumeLayout(false);
                         shortcutSM.Save();
                         //Verknüpfung zur Website
 
-                        if (highscore == 1)
+                        if (website == 1)
                         {
-                            IWshRuntimeLibrary.IWshShortcut shortcutSM1 = (IWshRuntimeLibrary.IWshShortcut)shell.CreateShortcut(highscorelink);
+                            IWshRuntimeLibrary.IWshShortcut shortcutSM1 = (IWshRuntimeLibrary.IWshShortcut)shell.CreateShortcut(websitelink);
                             shortcutSM1.TargetPath = "http://www.kornblum-web.example/";
                             shortcutSM1.Description = "kornblum-web.example öffnen";
                             shortcutSM1.IconLocation = install + @"\kornblum-web.ico";
