@@ -22,25 +22,25 @@ namespace Bildschirmübertragung
             WindowsIdentity id       = WindowsIdentity.GetCurrent();
             WindowsPrincipal principal = new WindowsPrincipal(id);
 
-            int admin_text = 0;
+            int admin = 0;
  
             if (principal.IsInRole(WindowsBuiltInRole.Administrator) == true)
             {
-                admin_text = 1;
+                admin = 1;
             }
  
             if (principal.IsInRole(WindowsBuiltInRole.Administrator) == false)
             {
-                admin_text = 0;
+                admin = 0;
             }
  
-            if (admin_text == 0)
+            if (admin == 0)
             {
                 System.Windows.Forms.MessageBox.Show("Diese Anwendung wird nicht als Administrator ausgeführt. Bitte führen Sie diese Anwendung als Administrator aus, um Bildschirmübertragung einzurichten.", "Bildschirmübertragung einrichten", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Application.Exit();
             }
  
-            if (admin_text == 1)
+            if (admin == 1)
             {
                 Application.Run(new Form1());
             }
@@ -382,15 +382,15 @@ this.ResumeLayout(false);
 
             public void start_Installation(object sender, EventArgs e)
             {
-                int lvsi = listBox1.SelectedIndex;
+                int selectedindex = listBox1.SelectedIndex;
                 string selectedlayout = "personalisiert";
 
-                if (lvsi == 0)
+                if (selectedindex == 0)
                 {
                     selectedlayout = "personalisiert";
                 }
 
-                if (lvsi == 1)
+                if (selectedindex == 1)
                 {
                     selectedlayout = "nichtpersonalisiert";
                 }
